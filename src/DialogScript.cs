@@ -870,7 +870,7 @@ public class DialogScript : MonoBehaviour {
 				// neuer Highscore-Eintrag in lokale Liste
 				if(hinweis_hspunkte > 0 && hinweis_hsname != "") {
 					if(lokal_eintrag == true) scriptHighscore.HS_Make_Eintrag("mission_"+mission_nr,hinweis_hsname,hinweis_hspunkte);
-					if(world_eintrag == true) scriptHighscore.HS_WorldEintrag(mission_nr,hinweis_hsname,hinweis_hspunkte);
+					if(world_eintrag == true) scriptHighscore.StartCoroutine(scriptHighscore.HS_WorldEintrag(mission_nr,hinweis_hsname,hinweis_hspunkte));
 				}
 				Speicher_Highlight();
 				hinweis_nr = 0;

@@ -10,7 +10,7 @@ using UnityScript.Lang;
 [Serializable]
 public class HiscoreScript : MonoBehaviour
 {
-	string hs_world_url = @"http://www.highscore-server.example/__Wii-HS__/hiscore.php";
+	public string hs_world_url = @"http://www.highscore-server.example/__Wii-HS__/hiscore.php";
 	
 	// Setze Skin zur Benutzung im Script!
     public GUISkin customSkin;
@@ -19,9 +19,9 @@ public class HiscoreScript : MonoBehaviour
 	int hs_modus = 0;
 
 	// fuer Arrays das sich alle Funktionen teilen duerfen
-	string[] hs_name 	= new string [101];
-	int[]    hs_punkte	= new int [101];
-	string[] hs_datum	= new string [101];
+	public string[] hs_name 	= new string [101];
+	public int[]    hs_punkte	= new int [101];
+	public string[] hs_datum	= new string [101];
 
 	// fuer Datei-Operation
 	object hs_datei;	
@@ -36,7 +36,7 @@ public class HiscoreScript : MonoBehaviour
 
 	// Window-Handling
 	object winHighscore;
-	bool anHighscore = false;
+	public bool anHighscore = false;
 	object winEintrag;
 	bool anEintrag = false;
 
