@@ -107,6 +107,8 @@ public static class Start
 			case "": return;
 			default: Console.WriteLine("unbekannter Befehl: " + zeile); return;
 		}
+		// Eingabe-Frame, dann ein Frame, der ihr Ergebnis zeichnet
+		Engine.Frame();
 		Engine.Frame();
 	}
 }
