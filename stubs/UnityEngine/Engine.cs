@@ -83,7 +83,12 @@ namespace UnityEngine
 		public static void Wait(float seconds)
 		{
 			float bis = Time.time + seconds;
-			while (Time.time < bis && !quit) Frame();
+			while (Time.time < bis && !quit)
+			{
+				Frame();
+				// eine Anfrage braucht echte Zeit
+				if (coroutines.Exists(c => c.routine.Current is WWW w && !w.isDone)) System.Threading.Thread.Sleep(20);
+			}
 		}
 
 		internal static void StartCoroutine(IEnumerator routine, MonoBehaviour owner)

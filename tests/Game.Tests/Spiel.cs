@@ -23,7 +23,14 @@ public abstract class Spiel
 
 	protected void Menue() { Engine.LoadNow("_main_menue"); Engine.Frame(); }
 
+	// über das Menü, das save/profil.dat anlegt
 	protected void Mission(int nr, string modus)
+	{
+		Menue();
+		Starte(nr, modus);
+	}
+
+	protected static void Starte(int nr, string modus)
 	{
 		PlayerPrefs.SetString("modus", modus);
 		PlayerPrefs.SetInt("akt_profil", 1);
@@ -46,5 +53,13 @@ public abstract class Spiel
 		Vector3 p = GameObject.Find("spreng_objekt/" + teil).transform.position;
 		Do("look " + p.x + " " + p.y + " " + p.z);
 		Do("click 512 384");
+	}
+
+	// Ladungen Typ 1, Kreis 1 an die Teile, dann Taste z und der Countdown
+	protected static void Sprenge(params string[] teile)
+	{
+		foreach (string teil in teile) Lade(teil);
+		Do("key z");
+		Do("wait 5.5");
 	}
 }
