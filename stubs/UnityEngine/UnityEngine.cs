@@ -127,7 +127,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Camera camera { get { return gameObject.camera; } }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 	}
 
 	public class Behaviour : Component { public bool enabled = true; }
@@ -321,14 +320,13 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 		readonly Task<byte[]> laden;
-		public string error;
 
 		public WWW(string url)
 		{
 			laden = Task.Run(async () =>
 			{
 				try { return await client.GetByteArrayAsync(url); }
-				catch (Exception e) { error = e.Message; return new byte[0]; }
+				catch (Exception) { return new byte[0]; }
 			});
 		}
 		public bool isDone { get { return laden.IsCompleted; } }
