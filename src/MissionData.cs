@@ -5,7 +5,7 @@ using UnityEngine;
 [Serializable]
 public class MissionData : MonoBehaviour
 {
-	public int build = 1;
+	public int build = 3;
 	public string version = "1.0";
 	public int mission_anzahl = 4;
 	public string[] main_mission_datei = { "", "m01_schornstein", "m02_wasserturm", "m03_buerohaus", "m04_bruecke" };

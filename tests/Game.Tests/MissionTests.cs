@@ -101,10 +101,12 @@ public class MissionTests : Spiel
 	[Fact]
 	public void Highscore_Spiel_Punkte_und_lokaler_Eintrag()
 	{
-		Mission(1, "hs_spiel");
+		Profilname("Max");
+		Starte(1, "hs_spiel");
 		Sprenge("teil_1", "teil_2");
 		Assert.True(Zeigt("50000\n200\n0\n0\n0\n49800"));
-		Do("type 370 474 Max");
+		Assert.True(Zeigt("\"Highscoreeintrag nur in der Vollversion.\""));
+		Assert.False(Zeigt("\"lokale Highscores\""));
 		Do("click 512 514");
 		string[] liste = File.ReadAllLines("save/mission_1.dat");
 		Assert.Equal(new[] { "Max", "49800" }, liste[0..2]);

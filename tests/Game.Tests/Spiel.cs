@@ -30,6 +30,15 @@ public abstract class Spiel
 		Starte(nr, modus);
 	}
 
+	// Name des Profils 1 über das Profilfenster des Menüs
+	protected void Profilname(string name)
+	{
+		Menue();
+		Do("click 262 718");
+		Do("type 400 329 " + name);
+		Do("click 512 489");
+	}
+
 	protected static void Starte(int nr, string modus)
 	{
 		PlayerPrefs.SetString("modus", modus);

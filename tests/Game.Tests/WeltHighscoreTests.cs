@@ -21,16 +21,17 @@ public class WeltHighscoreTests : Spiel
 		{
 			server.StandardOutput.ReadLine();
 			Environment.SetEnvironmentVariable("HS_WORLD_URL", "http://127.0.0.1:" + port + "/hiscore.php");
-			Mission(1, "hs_spiel");
+			Profilname("Welt");
+			Starte(1, "hs_spiel");
 			Sprenge("teil_1", "teil_2");
-			Do("type 370 474 Welt");
-			Do("click 490 474");
 			Do("click 512 514");
 			Do("wait 1");
 			Do("click 50 418");
-			Assert.False(Zeigt("\"Welt\""));
+			Assert.True(Zeigt("\"Welt\""));
+			Assert.True(Zeigt("\"---\""));
 			Do("click 742 214");
 			Do("wait 1");
+			Assert.False(Zeigt("\"---\""));
 			Assert.True(Zeigt("\"Welt\""));
 			Assert.True(Zeigt("\"49800\""));
 			Assert.True(Zeigt("\"" + DateTime.Now.ToString("dd.MM.yy") + "\""));
