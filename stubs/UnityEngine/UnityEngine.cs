@@ -136,13 +136,13 @@ namespace UnityEngine
 		public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(routine, this); }
 	}
 
-	// positions follow the parent's position; rotations are kept per transform
+	// positions follow the parent's position; a rotation is the parent's Euler angles plus the local ones
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentT;
 		public Vector3 localPosition;
-		public Quaternion rotation;
+		Quaternion localRotation;
 
 		public new string name { get { return gameObject.name; } }
 		public int childCount { get { return children.Count; } }
@@ -156,6 +156,11 @@ namespace UnityEngine
 		{
 			get { return parentT == null ? localPosition : parentT.position + localPosition; }
 			set { localPosition = parentT == null ? value : value - parentT.position; }
+		}
+		public Quaternion rotation
+		{
+			get { return parentT == null ? localRotation : Quaternion.Euler(parentT.rotation.eulerAngles + localRotation.eulerAngles); }
+			set { localRotation = parentT == null ? value : Quaternion.Euler(value.eulerAngles - parentT.rotation.eulerAngles); }
 		}
 		public Vector3 forward
 		{

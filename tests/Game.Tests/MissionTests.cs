@@ -180,8 +180,21 @@ public class MissionTests : Spiel
 		Assert.Equal(180f, GameObject.Find("First Person Controller").transform.rotation.eulerAngles.y, 3);
 		Do("click 500 329");
 		Assert.Equal(new Vector3(0, 1, 0), Spieler());
+		// nach Portal Nord (zum Gebäude gewandt) trifft der Klick im Zielmodus, nach Portal Süd nicht
+		Do("click 500 259");
 		Do("click 512 539");
 		Assert.False(Zeigt("\"Portale\""));
+		Do("key tab");
+		Do("click 512 384");
+		Assert.Equal(1, Skript<ZuenderScript>().anzahl_ladung);
+		Do("key tab");
+		Do("click 50 618");
+		Do("click 500 289");
+		Do("click 512 539");
+		Do("key tab");
+		Do("click 512 384");
+		Assert.Equal(1, Skript<ZuenderScript>().anzahl_ladung);
+		Do("key tab");
 		foreach (string taste in new[] { "escape", "mouse 1" })
 		{
 			Do("click 50 618");
