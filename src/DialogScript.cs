@@ -352,12 +352,13 @@ public class DialogScript : MonoBehaviour {
 			
 			stream.Close();
 		} catch( Exception ) {
+			Debug.Log("Konnte Profile nicht schreiben!");
 		}
 	}
 	
 	public void Read_Profile() {
 		try {
-			StreamReader stream = new StreamReader("save/profil.dat");
+			using StreamReader stream = new StreamReader("save/profil.dat");
 			
 			for(int n=1; n<=5; n+=1){
 				profil_name[n] = stream.ReadLine();

@@ -162,6 +162,11 @@ public class HiscoreScript : MonoBehaviour
 		Debug.Log( @"HS_WordlRead: data_url "+data_url );
 		WWW _www = new WWW( data_url );
 		yield return _www;
+		if( _www.error != null )
+		{
+			Debug.Log( @"HS_WorldRead: "+_www.error );
+			yield break;
+		}
 		
 		// Antwort vom WWW
 		Debug.Log( @"HS_WorldRead: "+_www.data.ToString()+@" "+_www.bytes.Length );
@@ -176,7 +181,7 @@ public class HiscoreScript : MonoBehaviour
 		for( int i = 1; i<=100; i++ )
 		{
 			hs_name[i] = RWert( @"n"+i.ToString(), wo );
-			string tmp = RWert( @"p"+i, wo ); hs_punkte[i] = UnityBuiltins.parseInt( tmp );
+			string tmp = RWert( @"p"+i, wo ); hs_punkte[i] = tmp == string.Empty ? 0 : UnityBuiltins.parseInt( tmp );
 			hs_datum[i] = RWert( @"d"+i.ToString(), wo );
 			
 			Debug.Log( hs_name[i]+" - "+hs_punkte[i]+" - "+hs_datum[i] );
@@ -387,10 +392,11 @@ public class HiscoreScript : MonoBehaviour
 	public void HS_Read( string datei )
 	{
 		string file = @"save/"+datei+@".dat";
+		HS_Reset();
 		
 		try 
 		{
-			StreamReader reader = new StreamReader(file);
+			using StreamReader reader = new StreamReader(file);
 
 			for (int i=1; i<=100; i++)
 			{

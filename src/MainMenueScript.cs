@@ -373,7 +373,7 @@ public class MainMenueScript : MonoBehaviour
 		try
 		{
 			// Datei neu öffnen
-			StreamWriter sw = new StreamWriter("save/profil.dat");
+			using StreamWriter sw = new StreamWriter("save/profil.dat");
 
 			// Profile
 			for (int i = 1; i <= 5; ++i)
@@ -393,6 +393,7 @@ public class MainMenueScript : MonoBehaviour
 		}
 		catch (Exception)
 		{
+			Debug.Log("Konnte Profile nicht schreiben!");
 		}
 	}
 	//---------------------------------------------------------------------------------------
@@ -404,7 +405,7 @@ public class MainMenueScript : MonoBehaviour
 		try
 		{
 			// Datei neu öffnen
-			StreamReader sr = new StreamReader("save/profil.dat");
+			using StreamReader sr = new StreamReader("save/profil.dat");
 
 			// Profile
 			for (int i = 1; i <= 5; ++i)
@@ -474,7 +475,8 @@ public class MainMenueScript : MonoBehaviour
         // Page count rounds up: 23 highlights give 23 / 10 = 2, plus 1 for the remainder, so 3
         // pages.
         seiteMissionMax = UnityScript.Lang.UnityBuiltins.parseInt(mission_count / 10);
-        if (mission_count % 10 > 0) seiteMissionMax++;
+        if (mission_count % 10 > 0 || mission_count == 0) seiteMissionMax++;
+        seiteMission = 1;
         selMission = 1;
         winHighlightsAn = true;
 		main_modus = "highlights";
@@ -568,6 +570,7 @@ public class MainMenueScript : MonoBehaviour
 		catch (Exception)
 		{
 			Debug.Log("Konnte next_action nicht schreiben!");
+			return;
 		}
 
         // The "modus" key tells the loaded level that it runs a highlight replay.

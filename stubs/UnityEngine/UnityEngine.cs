@@ -325,16 +325,18 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 		readonly Task<byte[]> laden;
+		string fehler;
 
 		public WWW(string url)
 		{
 			laden = Task.Run(async () =>
 			{
 				try { return await client.GetByteArrayAsync(url); }
-				catch (Exception) { return new byte[0]; }
+				catch (Exception e) { fehler = e.Message; return new byte[0]; }
 			});
 		}
 		public bool isDone { get { return laden.IsCompleted; } }
+		public string error { get { return laden.IsCompleted ? fehler : null; } }
 		public byte[] bytes { get { return laden.Result; } }
 		public string data { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}
@@ -344,7 +346,7 @@ namespace UnityScript.Lang
 {
 	public static class UnityBuiltins
 	{
-		public static int parseInt(string s) { return int.TryParse(s, out int v) ? v : 0; }
+		public static int parseInt(string s) { return int.Parse(s); }
 		public static int parseInt(int i) { return i; }
 		public static float parseFloat(int i) { return i; }
 	}

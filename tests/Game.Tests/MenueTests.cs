@@ -64,8 +64,12 @@ public class MenueTests : Spiel
 	[Fact]
 	public void Beste_Sprengungen_listet_hil_und_startet_Replay()
 	{
-		File.WriteAllLines("save/m01_turm.hil", new[] { "0;0;0;0;0", "teil_1;1;1" });
 		Menue();
+		Do("click 562 718");
+		Do("click 235 569");
+		Assert.True(Zeigt("\"abbrechen\""));
+		Do("click 512 624");
+		File.WriteAllLines("save/m01_turm.hil", new[] { "0;0;0;0;0", "teil_1;1;1" });
 		Do("click 562 718");
 		Assert.True(Zeigt(": m01_turm.hil\""));
 		Do("click 500 169");

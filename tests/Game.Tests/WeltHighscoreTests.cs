@@ -50,6 +50,7 @@ public class WeltHighscoreTests : Spiel
 		Do("click 742 214");
 		Do("wait 1");
 		Assert.True(Zeigt("\"Highscores Seite 1\""));
+		Assert.True(Zeigt("\"Spieler 1\""));
 		Assert.Equal("m01_schornstein", Engine.loadedLevel);
 		Assert.Equal("Spieler 1", File.ReadAllLines("save/mission_1.dat")[0]);
 	}
