@@ -41,11 +41,11 @@ public class DialogScript : MonoBehaviour {
 	private Texture2D bmpVideoPlayer;
 	private Texture2D bmpSpielerKamera;
 	private Texture2D bmpEnde;
-	private Texture2D bmpHilfe = (Texture2D)Resources.Load("icons/btn_hilfe") as Texture2D;
-	private Texture2D bmpPortale = (Texture2D)Resources.Load("icons/btn_portale") as Texture2D;
-	private Texture2D bmpBriefing = (Texture2D)Resources.Load("icons/btn_briefing") as Texture2D;
+	private Texture2D bmpHilfe = Resources.Load("icons/btn_hilfe") as Texture2D;
+	private Texture2D bmpPortale = Resources.Load("icons/btn_portale") as Texture2D;
+	private Texture2D bmpBriefing = Resources.Load("icons/btn_briefing") as Texture2D;
 	private Texture2D bmpQuote;
-	private Texture2D bmpHighscore = (Texture2D)Resources.Load("icons/btn_highscore") as Texture2D;
+	private Texture2D bmpHighscore = Resources.Load("icons/btn_highscore") as Texture2D;
 	/// <summary>
 	/// Copied from ZuenderScript in Start and used to build file prefixes such as m07 and highscore
 	/// keys such as mission_7.
@@ -179,24 +179,24 @@ public class DialogScript : MonoBehaviour {
 		scriptData = (MissionData)GameObject.Find("_MAIN").GetComponent("MissionData");
 			
 		// Bitmaps vorladen
-		bmpZuendkasten = (Texture2D)Resources.Load("zuend_kasten2") as Texture2D;
+		bmpZuendkasten = Resources.Load("zuend_kasten2") as Texture2D;
 		bmpSprengstoff = new Texture2D[4];
-		bmpSprengstoff[0] = (Texture2D)Resources.Load("icons/sprengstoff_1") as Texture2D;
-		bmpSprengstoff[1] = (Texture2D)Resources.Load("icons/sprengstoff_2") as Texture2D;
-		bmpSprengstoff[2] = (Texture2D)Resources.Load("icons/sprengstoff_3") as Texture2D;
-		bmpSprengstoff[3] = (Texture2D)Resources.Load("icons/sprengstoff_4") as Texture2D;
+		bmpSprengstoff[0] = Resources.Load("icons/sprengstoff_1") as Texture2D;
+		bmpSprengstoff[1] = Resources.Load("icons/sprengstoff_2") as Texture2D;
+		bmpSprengstoff[2] = Resources.Load("icons/sprengstoff_3") as Texture2D;
+		bmpSprengstoff[3] = Resources.Load("icons/sprengstoff_4") as Texture2D;
 		
 		bmpAlpha = new Texture2D[2];
-		bmpAlpha[0] = (Texture2D)Resources.Load("icons/alpha_0") as Texture2D;
-		bmpAlpha[1] = (Texture2D)Resources.Load("icons/alpha_100") as Texture2D;
+		bmpAlpha[0] = Resources.Load("icons/alpha_0") as Texture2D;
+		bmpAlpha[1] = Resources.Load("icons/alpha_100") as Texture2D;
 		
-		bmpReset = (Texture2D)Resources.Load("icons/btn_reset") as Texture2D;
-		bmpLaden = (Texture2D)Resources.Load("icons/btn_laden") as Texture2D;
-		bmpSpeichern = (Texture2D)Resources.Load("icons/btn_speichern") as Texture2D;
-		bmpPult = (Texture2D)Resources.Load("icons/btn_pult") as Texture2D;
-		bmpVideoPlayer = (Texture2D)Resources.Load("video_player") as Texture2D;
-		bmpSpielerKamera = (Texture2D)Resources.Load("icons/btn_kamera") as Texture2D;
-		bmpEnde = (Texture2D)Resources.Load("icons/btn_ende") as Texture2D;
+		bmpReset = Resources.Load("icons/btn_reset") as Texture2D;
+		bmpLaden = Resources.Load("icons/btn_laden") as Texture2D;
+		bmpSpeichern = Resources.Load("icons/btn_speichern") as Texture2D;
+		bmpPult = Resources.Load("icons/btn_pult") as Texture2D;
+		bmpVideoPlayer = Resources.Load("video_player") as Texture2D;
+		bmpSpielerKamera = Resources.Load("icons/btn_kamera") as Texture2D;
+		bmpEnde = Resources.Load("icons/btn_ende") as Texture2D;
 	}
 	
 	// Use this for initialization
@@ -213,8 +213,8 @@ public class DialogScript : MonoBehaviour {
 		
 		// Career mode uses the quota icon that also carries the minimum quota text; the other
 		// modes use the highscore variant.
-		if(mission_modus=="karriere") bmpQuote = (Texture2D)Resources.Load("icons/quote") as Texture2D;
-		else bmpQuote = (Texture2D)Resources.Load("icons/quote_hs") as Texture2D;
+		if(mission_modus=="karriere") bmpQuote = Resources.Load("icons/quote") as Texture2D;
+		else bmpQuote = Resources.Load("icons/quote_hs") as Texture2D;
 		
 		Debug.Log("mission_modus: "+mission_modus);
 		// Highlights playback skips the highscore check for this mission's list.
@@ -526,7 +526,7 @@ public class DialogScript : MonoBehaviour {
 	public void Init_Countdown() {
 		
 		countdown_nr = 5;
-		bmpCountdown = (Texture2D)Resources.Load("countdown/"+countdown_nr) as Texture2D;
+		bmpCountdown = Resources.Load("countdown/"+countdown_nr) as Texture2D;
 		// The first step is due one second from now, and a beep marks each step.
 		countdown_timer = Time.time+1.0f;
 		scriptZuender.Klang("beep",new Vector3(0,0,0),false,true);
@@ -549,7 +549,7 @@ public class DialogScript : MonoBehaviour {
 				winZuendkasten = false;
 			}
 			else {
-				bmpCountdown = (Texture2D)Resources.Load("countdown/"+countdown_nr) as Texture2D;
+				bmpCountdown = Resources.Load("countdown/"+countdown_nr) as Texture2D;
 				countdown_timer = Time.time+1.0f;
 				scriptZuender.Klang("beep",new Vector3(0,0,0),false,true);
 			}
