@@ -373,12 +373,12 @@ public class DialogScript : MonoBehaviour {
 		}
 	}
 	
-	public IEnumerator Make_Action (object was) {
+	public IEnumerator Make_Action (string was) {
 		
 		Debug.Log("Make_Action: "+was);
 		// The action string has the form kind;argument; for example, video_player;2; selects
 		// camera 2 and highlight;m07_turm.hil loads that save.
-		var part = ((string)was).Split(";"[0]);
+		var part = was.Split(';');
 		if (part.Length > 0) {
 			// VIDEO PLAYER
 			var what = part[0];
@@ -603,10 +603,10 @@ public class DialogScript : MonoBehaviour {
 		if(GUI.Button(new Rect(50,320,100,20),"beenden")) winPortale = false;
 	}
 	
-	public void Set_Portal(object nr) {
+	public void Set_Portal(int nr) {
 		var spieler = GameObject.Find("First Person Controller");
-		spieler.transform.position = portal[(int)nr].transform.position;
-		spieler.transform.rotation = portal[(int)nr].transform.rotation;
+		spieler.transform.position = portal[nr].transform.position;
+		spieler.transform.rotation = portal[nr].transform.rotation;
 		
 		var pos = spieler.transform.position;
 		// The player is lifted one unit above the portal, as Video_Kamera also does.
@@ -688,7 +688,7 @@ public class DialogScript : MonoBehaviour {
 		if(GUI.Button(new Rect(150,420,200,20),"beenden")) winHilfe = false;
 	}
 	
-	public void Init_Hinweis(object nr) {
+	public void Init_Hinweis(int nr) {
 		
 		Debug.Log("hinweis: nr "+nr);
 		// A notice already open takes precedence: later calls are ignored until the player closes
@@ -698,7 +698,7 @@ public class DialogScript : MonoBehaviour {
 		
 		// The cursor is unlocked so the notice's buttons and text fields can be used.
 		Screen.lockCursor = false;
-		hinweis_nr = (int)nr;
+		hinweis_nr = nr;
 		hinweis_dateiname = "";
 		// Highscore-Eintrag
 		Read_Profile();
@@ -903,9 +903,9 @@ public class DialogScript : MonoBehaviour {
 		scriptZuender.Reset_Objekte(false);
 	}
 
-	public void Video_Kamera(object nr) {
+	public void Video_Kamera(int nr) {
 		// akt_kamera is stored even for numbers outside 1 to 4, which then move nothing.
-		akt_kamera = (int)nr;
+		akt_kamera = nr;
 		
 		if(akt_kamera >= 1 && akt_kamera <= 3) {
 			// Looks up the child named by the number under the kameras object, for example
@@ -1120,8 +1120,8 @@ public class DialogScript : MonoBehaviour {
 				// The video player icon is divided into fields whose coordinates are scaled by
 				// 100/256, about 0.39 px per unit. For example, Play starts at 40 units, which is
 				// 15 px from the icon's left after truncation, and is 66 px wide.
-				var rect_w = UnityBuiltins.parseFloat(icon_size)/256;
-				var rect_h = UnityBuiltins.parseFloat(icon_size)/256;
+				var rect_w = icon_size/256f;
+				var rect_h = icon_size/256f;
 				// PLAY
 				if(MausRect(new Rect((int)(rectx+40*rect_w),(int)(recty+40*rect_h),(int)(170*rect_w),(int)(80*rect_h)))) {
 					Debug.Log("Play");
@@ -1323,13 +1323,13 @@ public class DialogScript : MonoBehaviour {
 		}
 	}
 	
-	public void Setze_Kamera (object nr) {
+	public void Setze_Kamera (int nr) {
 
 		// Uses a 0-based index into kamera and turns yaw by 180 degrees as Set_Portal does, but
 		// adds no lift.
 		var spieler = GameObject.Find("First Person Controller");
-		spieler.transform.position = kamera[(int)nr].transform.position;
-		spieler.transform.rotation = kamera[(int)nr].transform.rotation;
+		spieler.transform.position = kamera[nr].transform.position;
+		spieler.transform.rotation = kamera[nr].transform.rotation;
 		
 		var rY = spieler.transform.rotation.eulerAngles.y-180;
 		var aktRot1 = spieler.transform.rotation;

@@ -32,7 +32,7 @@ public class HiscoreScript : MonoBehaviour
 	// fuer den Eintrag an
 	string hs_eintrag_datei;
 	string hs_eintrag_name;
-	object hs_eintrag_punkte;
+	int hs_eintrag_punkte;
 
 	// Window-Handling
 	object winHighscore;
@@ -140,7 +140,7 @@ public class HiscoreScript : MonoBehaviour
 		
 		if( GUI.Button( new Rect(190,170,100,20), "eintragen" ) )
 		{
-			HS_Make_Eintrag( hs_eintrag_datei, hs_eintrag_name, (int) hs_eintrag_punkte );
+			HS_Make_Eintrag( hs_eintrag_datei, hs_eintrag_name, hs_eintrag_punkte );
 			
 			anEintrag = false;
 		}
@@ -241,10 +241,10 @@ public class HiscoreScript : MonoBehaviour
 	}
 	
 	// eine solche Zeichenkette: p1=wert&d1=wert2&lorem=ipsum
-	public string RWert( object was, object wo )
+	public string RWert( object was, string wo )
 	{
 		// die Liste wird anhand des Trenners, hier das "&" geschnitten
-		string[] tmp = ((string) wo).Split( '&' );
+		string[] tmp = wo.Split( '&' );
 		string str = string.Empty;
 		
 		// fuer jede Position in der Liste
@@ -261,9 +261,9 @@ public class HiscoreScript : MonoBehaviour
 	}
 	
 	// von Aussen aufrufbar Funktionen Anzeige
-	public void HS_Zeigen( string datei, object modus)
+	public void HS_Zeigen( string datei, int modus)
 	{
-		hs_modus = (int) modus;
+		hs_modus = modus;
 		
 		// reset seite
         hs_seite = 1;

@@ -474,7 +474,7 @@ public class MainMenueScript : MonoBehaviour
         Hole_Highlights();
         // Page count rounds up: 23 highlights give 23 / 10 = 2, plus 1 for the remainder, so 3
         // pages.
-        seiteMissionMax = UnityScript.Lang.UnityBuiltins.parseInt(mission_count / 10);
+        seiteMissionMax = mission_count / 10;
         if (mission_count % 10 > 0 || mission_count == 0) seiteMissionMax++;
         seiteMission = 1;
         selMission = 1;
@@ -551,11 +551,11 @@ public class MainMenueScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// nr is the 1-based index into the highlight arrays, passed boxed and cast back to int.
+	/// nr is the 1-based index into the highlight arrays.
 	/// </summary>
-	public void Starte_Highlight(object nr)
+	public void Starte_Highlight(int nr)
 	{
-        string cmd = "highlight;" + mission_file[(int)nr]+";";
+        string cmd = "highlight;" + mission_file[nr]+";";
         Debug.Log("Starte Highlight: " + cmd);
 		System.IO.File.Delete("save/next_action");
 		
@@ -577,7 +577,7 @@ public class MainMenueScript : MonoBehaviour
         PlayerPrefs.SetString("modus", "highlights");
         
 		// The level to load is the one stored for the mission number parsed from the file name.
-		Application.LoadLevel(scriptData.main_mission_datei[mission_nr[(int)nr]]);
+		Application.LoadLevel(scriptData.main_mission_datei[mission_nr[nr]]);
 	}
  
 	//Hole_Highlights Hole_Highlights Hole_Highlights Hole_Highlights Hole_Highlights
@@ -632,7 +632,7 @@ public class MainMenueScript : MonoBehaviour
 		mission_wahl_modus = modus;
 		seiteMission = 1;
         // Same round-up as for highlights: 25 missions give 2 + 1 = 3 pages.
-        seiteMissionMax = UnityScript.Lang.UnityBuiltins.parseInt(scriptData.mission_anzahl / 10);
+        seiteMissionMax = scriptData.mission_anzahl / 10;
 		if (scriptData.mission_anzahl % 10 > 0)
 			seiteMissionMax = seiteMissionMax + 1;
 

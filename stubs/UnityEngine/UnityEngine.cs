@@ -347,7 +347,5 @@ namespace UnityScript.Lang
 	public static class UnityBuiltins
 	{
 		public static int parseInt(string s) { return int.Parse(s); }
-		public static int parseInt(int i) { return i; }
-		public static float parseFloat(int i) { return i; }
 	}
 }
