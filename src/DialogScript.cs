@@ -1351,6 +1351,4 @@ public class DialogScript : MonoBehaviour {
 		}
 		else return false;
 	}
-	
-	public void Main () {}
 }

@@ -415,8 +415,4 @@ public class HiscoreScript : MonoBehaviour
 			Debug.Log( @"Konnte Datei "+datei+@" nicht lesen!" );
 		}
 	}
-	
-	public void Main()
-	{
-	}
 }

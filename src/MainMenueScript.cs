@@ -1015,8 +1015,4 @@ public class MainMenueScript : MonoBehaviour
 		// The comparisons are strict, so a point exactly on a rect edge counts as outside.
 		if (x > r.x && x < r.x + r.width && y > r.y && y < r.y + r.height) return true; else return false;
 	}
-
-	public void Main()
-	{
-	}
 }
