@@ -970,7 +970,7 @@ public class DialogScript : MonoBehaviour {
 		existReplay = false;
 		try {
 			StreamReader stream = new StreamReader("save/replay");
-			string action1 = stream.ReadLine();
+			stream.ReadLine();
 			stream.Close();
 			existReplay = true;
 		}
@@ -1201,7 +1201,7 @@ public class DialogScript : MonoBehaviour {
 			
 			// Example: mission 7 and the name bruecke give m07_bruecke.txt; an empty name still
 			// gives m07_.txt.
-			var datei = "m"+mission_nr.ToString("d2")+"_"+mission_datei_eingabe.ToString()+".txt";
+			var datei = "m"+mission_nr.ToString("d2")+"_"+mission_datei_eingabe+".txt";
 			
 			Debug.Log("Speichern: "+datei);
 			scriptZuender.Save_Spielstand(datei);
@@ -1317,7 +1317,7 @@ public class DialogScript : MonoBehaviour {
 			foreach (Transform sub in objekt.transform){
 				Debug.Log("kamera: "+sub.name);
 				kamera[n] = sub.gameObject;
-				sub.transform.gameObject.renderer.enabled = false;
+				sub.gameObject.renderer.enabled = false;
 				n+=1;
 			}
 		}

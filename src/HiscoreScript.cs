@@ -51,7 +51,7 @@ public class HiscoreScript : MonoBehaviour
 	{
 		GameObject tmp = GameObject.Find("MAIN_VAR");
 		if (tmp != null)
-			scriptMain = GameObject.Find("MAIN_VAR").GetComponent("MainVarScript");
+			scriptMain = tmp.GetComponent("MainVarScript");
 		scriptDialog = GameObject.Find("_MAIN").GetComponent("DialogScript");
 	}
 	
@@ -225,7 +225,7 @@ public class HiscoreScript : MonoBehaviour
 		{
 			string symbole = string.Empty;
 			
-			int hs_code = Convert.ToInt32( text.Substring(i,1)[0] );
+			int hs_code = Convert.ToInt32( text[i] );
 			hs_code += 13;
 			
 			symbole = hs_code.ToString();
