@@ -910,14 +910,14 @@ public class DialogScript : MonoBehaviour {
 		if(akt_kamera >= 1 && akt_kamera <= 3) {
 			// Looks up the child named by the number under the kameras object, for example
 			// kameras/2.
-			var cam_nr = GameObject.Find("kameras/"+nr);
-			if(cam_nr != null) {
+			var cam_objekt = GameObject.Find("kameras/"+nr);
+			if(cam_objekt != null) {
 				var spieler = GameObject.Find("First Person Controller");
-				spieler.transform.position = cam_nr.transform.position;
+				spieler.transform.position = cam_objekt.transform.position;
 				var pos = spieler.transform.position;
 				pos.y = pos.y+1;
 				spieler.transform.position = pos;
-				spieler.transform.rotation = cam_nr.transform.rotation;
+				spieler.transform.rotation = cam_objekt.transform.rotation;
 				// The player body and Main Camera are both turned toward spreng_objekt, which
 				// overrides the rotation just copied.
 				spieler.transform.LookAt(GameObject.Find("spreng_objekt").transform);
@@ -1028,7 +1028,7 @@ public class DialogScript : MonoBehaviour {
 			}
 			GUI.Label(new Rect(0,0,icon_size,icon_size),bmpEnde);
 			
-			GUI.Label(new Rect(100,0,icon_size,icon_size),bmpHilfe);
+			GUI.Label(new Rect(icon_size,0,icon_size,icon_size),bmpHilfe);
 			GUI.Label(new Rect(0,sH-icon_size*3,icon_size,icon_size),bmpBriefing);
 			if(portal != null && portal.Length > 1) GUI.Label(new Rect(0,sH-icon_size*2,icon_size,icon_size),bmpPortale);
 			if(mission_modus == "hs_spiel") GUI.Label(new Rect(0,sH-icon_size*4,icon_size,icon_size),bmpHighscore);
@@ -1044,9 +1044,9 @@ public class DialogScript : MonoBehaviour {
 		// percentage, and the minimum quota only in career mode.
 		GUI.Label(new Rect(sW-icon_size*2,0,icon_size,icon_size),bmpQuote);
 		GUI.contentColor = Color.black;
-		GUI.Label(new Rect(sW-100*2,15,100,40),scriptZuender.quote_zerstoert+" %",customSkin.customStyles[0]);
+		GUI.Label(new Rect(sW-icon_size*2,15,icon_size,40),scriptZuender.quote_zerstoert+" %",customSkin.customStyles[0]);
 		GUI.skin.label.alignment = TextAnchor.MiddleCenter;
-		if(mission_modus=="karriere") GUI.Label(new Rect(sW-100*2,70,100,20),scriptZuender.mindest_quote+" %");
+		if(mission_modus=="karriere") GUI.Label(new Rect(sW-icon_size*2,70,icon_size,20),scriptZuender.mindest_quote+" %");
 		
 		GUI.skin = customSkin;
 	}

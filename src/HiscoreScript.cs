@@ -159,7 +159,7 @@ public class HiscoreScript : MonoBehaviour
 		string id = @"spreng_"+mnr;
 		
 		string data_url = hs_world_url+@"?art=hs_zeigen&id="+id+@"&time="+Time.time;
-		Debug.Log( @"HS_WordlRead: data_url "+data_url );
+		Debug.Log( @"HS_WorldRead: data_url "+data_url );
 		WWW _www = new WWW( data_url );
 		yield return _www;
 		if( _www.error != null )
